@@ -65,9 +65,8 @@ public class Crowd : MonoBehaviour {
 		waveCounter = 0;
 		setWaveCounter();
 		// Rows are numbered 0..numRows-1 and a row's x equals its index, so mainPlayerLoc.x must
-		// name one of them; this check still lets x equal numRows through, which leaves no row
-		// holding the player.
-		if (mainPlayerLoc.x > numRows) {
+		// name one of them.
+		if (mainPlayerLoc.x >= numRows) {
 			throw(new Exception("main player x must be less than number of rows"));
 		} 
 		Vector3 rowLocation = transform.position;
