@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
 
 	public class Object {
+		internal const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		public string name;
 		internal bool destroyed;
 
@@ -72,7 +73,7 @@ namespace UnityEngine {
 		/// </summary>
 		internal void Attach (Component component) {
 			component.gameObject = this;
-			foreach (FieldInfo field in component.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+			foreach (FieldInfo field in component.GetType ().GetFields (members)) {
 				if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition () == typeof(List<>)) {
 					object items = field.GetValue (component);
 					field.SetValue (component, items == null ? Activator.CreateInstance (field.FieldType) : Activator.CreateInstance (field.FieldType, items));
@@ -150,7 +151,7 @@ namespace UnityEngine {
 		internal bool started;
 
 		internal void Call (string methodName) {
-			MethodInfo method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = GetType ().GetMethod (methodName, members);
 			if (method != null) {
 				((Action) method.CreateDelegate (typeof(Action), this)) ();
 			}
@@ -161,7 +162,7 @@ namespace UnityEngine {
 		/// first yield.
 		/// </summary>
 		public Coroutine StartCoroutine (string methodName, object value = null) {
-			MethodInfo method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = GetType ().GetMethod (methodName, members);
 			object[] arguments = method.GetParameters ().Length == 0 ? null : new object[] { value };
 			Coroutine coroutine = new Coroutine { owner = this, routine = (IEnumerator) method.Invoke (this, arguments) };
 			Engine.coroutines.Add (coroutine);
