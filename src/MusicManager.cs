@@ -113,7 +113,7 @@ public class MusicManager : MonoBehaviour {
 			currAudioSrc = myAudioSrcs[current];
 		} else if (current == 1){ //if just played drum & bass, repeat a few times
 			repeats+= 1;
-			if (repeats >= 2) {
+			if (repeats >= DRUM_BASS_REPEATS) {
 				current = 4;
 				queued = -1;
 				currAudioSrc = myAudioSrcs[current];
