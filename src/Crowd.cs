@@ -75,8 +75,8 @@ public class Crowd : MonoBehaviour {
 			GameObject newRow = (GameObject) Instantiate(crowdieRowPrefab, rowLocation, Quaternion.identity);
 			rowLocation.y+=rowSpacing;
 			newRow.transform.parent = transform; //set parent so clean up on scene reload
-			CrowdieRow crowDieRow = newRow.GetComponent<CrowdieRow>();
-			crowDieRow.rowNum = i;
+			CrowdieRow crowdieRow = newRow.GetComponent<CrowdieRow>();
+			crowdieRow.rowNum = i;
 			rows.Add(newRow);
 		}
 		// Both loops re-start themselves by name after each pass, so each is always running
