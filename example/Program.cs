@@ -16,5 +16,5 @@ while (!Engine.QuitCalled) {
 		}
 	}
 	Engine.Frame ();
-	Thread.Sleep (20);
+	Thread.Sleep (TimeSpan.FromSeconds (Engine.Step));
 }
